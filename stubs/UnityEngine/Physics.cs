@@ -157,6 +157,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         Vector3? moveTo;
+        const float friction = 0.6f;
 
         /// <summary>A force over one fixed step.</summary>
         public void AddForce(Vector3 force)
@@ -191,8 +192,12 @@ namespace UnityEngine
                             float gap = Shape.Separation(own.shape, other.shape, out Vector3 n);
                             if (gap >= 0) continue;
                             transform.position += n * -gap;
+                            // The speed into the other collider goes, and friction takes from the sliding speed.
                             float into = Vector3.Dot(velocity, n);
-                            if (into < 0) velocity -= n * into;
+                            if (into >= 0) continue;
+                            velocity -= n * into;
+                            Vector3 slide = velocity - Vector3.Project(velocity, n);
+                            velocity -= slide.magnitude > -into * friction ? slide.normalized * -into * friction : slide;
                         }
         }
     }

@@ -43,25 +43,16 @@ namespace Obveza.Tutorial {
 		/// Starts and displays the information for the tutorial.
 		/// </summary>
 		public virtual void StartTutorial() {
-			// The setter already fires onTutorialStart on a false to true change, so a first start
-			// invokes it twice.
+			// The setter fires onTutorialStart on a false to true change.
 			inExecution = true;
-
-			if(onTutorialStart != null) {
-				onTutorialStart.Invoke();
-			}
 		}
 
 		/// <summary>
 		/// Stops and deactivate the tutorial.
 		/// </summary>
 		public virtual void HideTutorial() {
-			// Same as start: a running tutorial that is hidden fires onTutorialStop twice.
+			// The setter fires onTutorialStop when a running tutorial is hidden.
 			inExecution = false;
-
-			if(onTutorialStop != null) {
-				onTutorialStop.Invoke();
-			}
 		}
 
 		/// <summary>
