@@ -100,7 +100,7 @@ namespace Play
             bomb.AddComponent<Pickable>().grabType = Pickable.GrabType.Up;
             bomb.AddComponent<Bomb>().explosionPrefab = Engine.Prefab(explosion).transform;
 
-            var column = Make("Column", new Vector3(2, 1, 4)).AddComponent<Column>();
+            var column = Make("Column", new Vector3(2, 1, 3)).AddComponent<Column>();
             column.gameObject.AddComponent<Rigidbody>();
             column.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 2, 0.5f);
             column.explosionPoint = Make("Explosion Point", new Vector3(-0.5f, -1, -0.5f), column.transform);
