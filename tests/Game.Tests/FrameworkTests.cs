@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Obveza;
+using Obveza.CameraSystem;
 using Obveza.OmniInteraction;
 using Obveza.Tutorial;
 using Obveza.UISystem;
@@ -251,6 +252,26 @@ namespace Game.Tests
             sequencer.NextTutorial();
             Engine.Run(0.6f);
             Assert.Equal(new[] { 1, 1, 1, 1, 1 }, counts);
+        }
+
+        [Fact]
+        public void ACameraShotChangeEasesOverItsTransitionTime()
+        {
+            CameraDirector director = null;
+            CameraShot shot = null;
+            Load(() =>
+            {
+                director = Add<CameraDirector>("Director");
+                director.cameraTransform = Add<Camera>("Camera").transform;
+                shot = Add<CameraShot>("Shot", new Vector3(0, 5, 0));
+                shot.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
+            });
+            director.ChangeCameraShot(shot, false);
+            Engine.Run(0.9f);
+            Assert.NotEqual(shot.transform.position, director.cameraTransform.position);
+            Engine.Run(0.2f);
+            Assert.Equal(shot.transform.position, director.cameraTransform.position);
+            Assert.Equal(shot.transform.forward, director.cameraTransform.forward);
         }
 
         public class VolumeSettings : BaseSettings

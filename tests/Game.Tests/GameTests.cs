@@ -81,11 +81,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MouseTurnsThePlayerAndTiltsTheCameras()
+        public void MouseTurnsThePlayerAndTiltsTheCamerasAndWallsPullTheCameraIn()
         {
             LoadLevel();
             var player = Find<Player>().transform;
             var motion = player.GetComponent<Motion>();
+            var camera = Find<FollowCam>().transform;
+            float free = Vector3.Distance(camera.position, player.position);
+            Box<BoxCollider>("Wall", new Vector3(0, 2, -3), new Vector3(10, 10, 0.2f));
+            Engine.Run(0.5f);
+            Assert.True(Vector3.Distance(camera.position, player.position) < free - 1);
+
             Input.MoveMouse(10, 0);
             Engine.Frame();
             Assert.Equal(20, Vector3.Angle(Vector3.forward, player.forward), 1);
