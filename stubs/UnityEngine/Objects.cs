@@ -69,7 +69,8 @@ namespace UnityEngine
         {
             if (m_active == value) return;
             m_active = value;
-            Engine.AwakeAll(this);
+            if (value) Engine.AwakeAll(this);
+            else Engine.StopCoroutines(this);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

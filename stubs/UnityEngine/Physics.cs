@@ -155,7 +155,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1;
         public bool isKinematic;
-        public bool useGravity = true;
         Vector3? moveTo;
         const float friction = 0.6f;
 
@@ -180,7 +179,7 @@ namespace UnityEngine
             if (moveTo.HasValue) transform.position = moveTo.Value;
             moveTo = null;
             if (isKinematic) return;
-            if (useGravity) velocity += Physics.gravity * dt;
+            velocity += Physics.gravity * dt;
             transform.position += velocity * dt;
 
             // Solid colliders of this body are pushed out of every other solid collider.
