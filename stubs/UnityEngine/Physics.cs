@@ -174,7 +174,8 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position) => moveTo = position;
 
-        internal void Step(float dt, List<Collider> colliders)
+        /// <summary>bodies[i] is the Rigidbody colliders[i] is attached to.</summary>
+        internal void Step(float dt, List<Collider> colliders, List<Rigidbody> bodies)
         {
             if (moveTo.HasValue) transform.position = moveTo.Value;
             moveTo = null;
@@ -183,12 +184,12 @@ namespace UnityEngine
             transform.position += velocity * dt;
 
             // Solid colliders of this body are pushed out of every other solid collider.
-            foreach (var own in colliders)
-                if (!own.isTrigger && own.attachedRigidbody == this)
-                    foreach (var other in colliders)
-                        if (!other.isTrigger && other.attachedRigidbody != this)
+            for (int i = 0; i < colliders.Count; i++)
+                if (!colliders[i].isTrigger && bodies[i] == this)
+                    for (int j = 0; j < colliders.Count; j++)
+                        if (!colliders[j].isTrigger && bodies[j] != this)
                         {
-                            float gap = Shape.Separation(own.shape, other.shape, out Vector3 n);
+                            float gap = Shape.Separation(colliders[i].shape, colliders[j].shape, out Vector3 n);
                             if (gap >= 0) continue;
                             transform.position += n * -gap;
                             // The speed into the other collider goes, and friction takes from the sliding speed.
@@ -243,8 +244,9 @@ namespace UnityEngine
             var start = new Shape { center = ray.origin, sphere = true };
             foreach (var c in Colliders(DefaultRaycastLayers))
             {
-                float t = c.shape.Sweep(ray.origin, ray.direction, 0);
-                if (t >= 0 && t <= maxDistance && Shape.Separation(start, c.shape, out _) >= 0)
+                Shape s = c.shape;
+                float t = s.Sweep(ray.origin, ray.direction, 0);
+                if (t >= 0 && t <= maxDistance && Shape.Separation(start, s, out _) >= 0)
                     hits.Add(new RaycastHit { distance = t, collider = c });
             }
             return hits.ToArray();
@@ -260,16 +262,16 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Colliders();
+            var bodies = colliders.ConvertAll(c => c.attachedRigidbody);
             foreach (var go in Engine.objects.ToArray())
-                if (go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody rb) rb.Step(dt, colliders);
+                if (go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody rb) rb.Step(dt, colliders, bodies);
 
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb) continue;
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j]) continue;
                     if (Shape.Separation(a.shape, b.shape, out _) <= contactOffset) now.Add((a, b));
                 }
             foreach (var (a, b) in now)

@@ -135,12 +135,12 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.Equal("B", SceneManager.GetActiveScene().name);
 
-            var output = new StringWriter();
-            System.Console.SetOut(output);
-            Find<SceneLoader>().LoadScene("Nowhere");
-            Engine.Run(1);
-            System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
-            Assert.Contains("Cannot find Nowhere scene in build.", output.ToString());
+            string output = Output(() =>
+            {
+                Find<SceneLoader>().LoadScene("Nowhere");
+                Engine.Run(1);
+            });
+            Assert.Contains("Cannot find Nowhere scene in build.", output);
             Assert.Equal("B", SceneManager.GetActiveScene().name);
 
             Find<SceneLoader>().LoadNextScene();

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using BlowTheHenDown;
 using LD43;
 using Obveza;
@@ -320,13 +318,13 @@ namespace Game.Tests
             Assert.True(Cursor.visible);
             Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
-            var output = new StringWriter();
-            Console.SetOut(output);
-            Find<Functions>().OpenUrl("https://example.org/ld43");
-            Find<Functions>().Close();
-            Engine.Run(1);
-            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-            Assert.Contains("https://example.org/ld43", output.ToString());
+            string output = Output(() =>
+            {
+                Find<Functions>().OpenUrl("https://example.org/ld43");
+                Find<Functions>().Close();
+                Engine.Run(1);
+            });
+            Assert.Contains("https://example.org/ld43", output);
             Assert.Equal(Engine.frameTime, Time.time, 3);
         }
 

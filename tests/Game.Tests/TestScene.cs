@@ -39,6 +39,16 @@ namespace Game.Tests
 
         public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
+        /// <summary>What the action prints on the console.</summary>
+        public static string Output(Action action)
+        {
+            var output = new System.IO.StringWriter();
+            Console.SetOut(output);
+            action();
+            Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            return output.ToString();
+        }
+
         /// <summary>Keys down for one frame, then up for one.</summary>
         public static void Press(params KeyCode[] keys)
         {
