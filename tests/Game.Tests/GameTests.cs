@@ -305,7 +305,9 @@ namespace Game.Tests
         public void WithoutAReceiverANotificationIsDropped()
         {
             Load(() => Add<NotificationSender>("Sender").notificationAtStartup = "");
-            Find<NotificationSender>().SendNotification("Nobody hears this.");
+            string output = Output(() => Find<NotificationSender>().SendNotification("Nobody hears this."));
+            Assert.DoesNotContain("Nobody hears this.", output);
+            Assert.DoesNotContain("Error:", output);
         }
 
         [Fact]
