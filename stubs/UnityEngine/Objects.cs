@@ -147,6 +147,7 @@ namespace UnityEngine
         internal float resumeAt;
         internal int frame;
         internal bool done;
+        internal AsyncOperation waitFor;
 
         internal void Step()
         {
@@ -161,7 +162,14 @@ namespace UnityEngine
                 done = true;
             }
             resumeAt = !done && routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+            waitFor = done ? null : routine.Current as AsyncOperation;
         }
+    }
+
+    /// <summary>A coroutine that yields it waits until it is done.</summary>
+    public sealed class AsyncOperation
+    {
+        public bool isDone { get; internal set; }
     }
 
     public sealed class WaitForSeconds

@@ -279,16 +279,24 @@ namespace Game.Tests
             public int volume = 5;
         }
 
+        public class ControlSettings : BaseSettings
+        {
+            public bool invert;
+        }
+
         [Fact]
         public void SettingsAreSavedWhenDestroyedAndLoadedBackByTypeName()
         {
             PlayerPrefs.SetString(BaseSettings.GetKey<VolumeSettings>(), "");
+            PlayerPrefs.SetString(BaseSettings.GetKey<ControlSettings>(), "");
             Load(() => { });
             Assert.Equal(5, Settings.Get<VolumeSettings>().volume);
             Settings.Get<VolumeSettings>().volume = 9;
+            Settings.Get<ControlSettings>().invert = true;
             Application.Quit();
             Engine.Frame();
             Assert.Contains("\"volume\":9", PlayerPrefs.GetString(typeof(VolumeSettings).FullName, ""));
+            Assert.Contains("\"invert\":true", PlayerPrefs.GetString(typeof(ControlSettings).FullName, ""));
 
             Load(() =>
             {

@@ -141,7 +141,7 @@ namespace Obveza.UISystem {
 		/// <returns>The scene async.</returns>
 		/// <param name="sceneNum">Scene number.</param>
 		private IEnumerator LoadSceneAsync(int sceneNum) {
-			// Guards against a second request while the fade runs.
+			// Guards against a second request while the fade and the load run.
 			isLoading = true;			
 
 			//A screenFade component is required
@@ -153,11 +153,10 @@ namespace Obveza.UISystem {
 				yield return screenFade.Out();
 			}			
 
-			// Cleared before the load starts, so another request is accepted right after the fade
-			// ends.
-			isLoading = false;
+			// Cleared once the load is done, for a loader that outlives its scene.
+			yield return SceneManager.LoadSceneAsync(sceneNum);
 
-			SceneManager.LoadSceneAsync(sceneNum);
+			isLoading = false;
 		}
 
 		/// <summary>

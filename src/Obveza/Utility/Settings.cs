@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 namespace Obveza.Utility
 {
@@ -8,7 +9,7 @@ namespace Obveza.Utility
         private static Settings m_instance;
 
         [SerializeField]
-        private BaseSettings m_loadedSettings;
+        private Dictionary<Type, BaseSettings> m_loadedSettings = new Dictionary<Type, BaseSettings>();
 
         private static Settings instance
         {
@@ -51,17 +52,18 @@ namespace Obveza.Utility
 
         public static T Get<T>() where T : new()
         {
-            if (instance.m_loadedSettings == null)
+            // One object per settings type, so each type is loaded and saved under its own key.
+            if (!instance.m_loadedSettings.ContainsKey(typeof(T)))
             {
                 BaseSettings settings = BaseSettings.Load<T>();
                 if (settings == null)
                 {
                     settings = new T() as BaseSettings;
                 }
-                instance.m_loadedSettings = settings;
+                instance.m_loadedSettings[typeof(T)] = settings;
             }
 
-            T result = (T)Convert.ChangeType(instance.m_loadedSettings, typeof(T));
+            T result = (T)Convert.ChangeType(instance.m_loadedSettings[typeof(T)], typeof(T));
             return result;
         }
 
@@ -70,9 +72,12 @@ namespace Obveza.Utility
         /// </summary>
         private void OnDestroy()
         {
-            if (m_loadedSettings != null)
+            foreach (BaseSettings settings in m_loadedSettings.Values)
             {
-                m_loadedSettings.Save();
+                if (settings != null)
+                {
+                    settings.Save();
+                }
             }
         }
 

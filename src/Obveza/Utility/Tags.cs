@@ -69,7 +69,7 @@ namespace Obveza.Utility
             List<T> result = new List<T>();
             for (int i = 0; i < allTags.Length; i++)
             {
-                if (allTags[i].tagsDefinition.name.Equals(tagDefinition) && allTags[i].HaveTag(tag))
+                if (allTags[i].tagsDefinition != null && allTags[i].tagsDefinition.name.Equals(tagDefinition) && allTags[i].HaveTag(tag))
                     result.Add(allTags[i].GetComponent<T>());
             }
             return result;
@@ -81,7 +81,7 @@ namespace Obveza.Utility
             List<GameObject> result = new List<GameObject>();
             for (int i = 0; i < allTags.Length; i++)
             {
-                if (allTags[i].tagsDefinition.name.Equals(tagDefinition) && allTags[i].HaveTag(tag))
+                if (allTags[i].tagsDefinition != null && allTags[i].tagsDefinition.name.Equals(tagDefinition) && allTags[i].HaveTag(tag))
                     result.Add(allTags[i].gameObject);
             }
             return result;
