@@ -36,7 +36,7 @@ namespace LD43 {
 
 			if (!cracked) {
 				cracked = true;
-				transform.rotation = Quaternion.AngleAxis (Random.Range(-20, 20), transform.forward);
+				transform.rotation = Quaternion.AngleAxis (Random.Range(-20, 20), transform.forward) * transform.rotation;
 				transform.localScale = new Vector3 (1, 1, 0.9f);
 			} else {
 				GetComponent<Rigidbody> ().isKinematic = false;

@@ -107,6 +107,8 @@ namespace LD43 {
 			// SmoothStep eases the hand blend in and out at both ends.
 			animator.SetIKPositionWeight (AvatarIKGoal.LeftHand, Mathf.SmoothStep (0, 1, alpha));
 			animator.SetIKPositionWeight (AvatarIKGoal.RightHand, Mathf.SmoothStep (0, 1, alpha));
+			animator.SetIKHintPositionWeight (AvatarIKHint.LeftElbow, Mathf.SmoothStep (0, 1, alpha));
+			animator.SetIKHintPositionWeight (AvatarIKHint.RightElbow, Mathf.SmoothStep (0, 1, alpha));
 
 		}
 

@@ -23,6 +23,7 @@ namespace UnityEngine
         public float GetIKPositionWeight(AvatarIKGoal goal) => ikWeights.TryGetValue(goal, out var w) ? w : 0;
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
         public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { }
+        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { }
     }
 
     public class Light : Behaviour

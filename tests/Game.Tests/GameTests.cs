@@ -233,6 +233,7 @@ namespace Game.Tests
             Load(() =>
             {
                 block = Box<BridgeBlock>("Plank", Vector3.zero, new Vector3(2, 0.2f, 2));
+                block.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
                 block.gameObject.AddComponent<Rigidbody>().isKinematic = true;
                 player = Add<Player>("Player", new Vector3(0, 1, 0));
                 player.gameObject.AddComponent<Rigidbody>();
@@ -240,6 +241,7 @@ namespace Game.Tests
             });
             Engine.Run(1);
             Assert.True(block.cracked);
+            Assert.Equal(0, Vector3.Distance(Vector3.right, block.transform.forward), 3);
             Assert.Equal(new Vector3(1, 1, 0.9f), block.transform.localScale);
             Assert.True(block.GetComponent<Rigidbody>().isKinematic);
 
@@ -252,9 +254,10 @@ namespace Game.Tests
         [Fact]
         public void TheAxeSwingsBySine()
         {
-            Load(() => Add<Axe>("Axe"));
+            Load(() => Add<Axe>("Axe").transform.rotation = Quaternion.AngleAxis(90, Vector3.up));
             Engine.Run(1);
             Assert.Equal(Mathf.Sin(Time.time) * 20, Vector3.Angle(Vector3.up, Find<Axe>().transform.up), 1);
+            Assert.Equal(0, Vector3.Distance(new Vector3(0, 0, -1), Find<Axe>().transform.right), 3);
         }
 
         [Fact]
