@@ -147,7 +147,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int frame;
         internal bool done;
-        internal AsyncOperation waitFor;
 
         internal void Step()
         {
@@ -162,7 +161,6 @@ namespace UnityEngine
                 done = true;
             }
             resumeAt = !done && routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
-            waitFor = done ? null : routine.Current as AsyncOperation;
         }
     }
 
